@@ -1,0 +1,7 @@
+/// <summary>
+/// Adds no members; all behaviour is inherited from InteractableObject.
+/// </summary>
+public class Painting : InteractableObject
+{
+
+}
