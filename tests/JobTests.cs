@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 using static Session;
 
@@ -107,7 +108,7 @@ public class JobTests
         // Lights back on before the painting, so closing it turns them off.
         string[] lit = { "mouse -60 0", "key E", "mouse 90 0", "key E" };
         Assert.Contains("page=painting", Play(MessageRead, lit));
-        string closed = Play(MessageRead, lit[0], lit[1], lit[2], lit[3], "key Escape");
+        string closed = Play(MessageRead.Concat(lit), "key Escape");
         Assert.Contains("audio=devoTrovareQuelLibro", closed);
         Assert.Contains("lights=off red=on", closed);
         Assert.Contains("lights=off", Play(PaintingClosed, "mouse -90 0", "key E"));
@@ -124,9 +125,9 @@ public class JobTests
         string opened = Play(PaintingClosed, door);
         Assert.Contains("audio=gameFinish lights", opened);
         Assert.Contains("steps=records,torch,page,message,painting,key,door", opened);
-        Assert.Contains("end=off fade=gone,1.00,", Play(PaintingClosed, door[0], door[1], door[2], door[3], "wait 1.05"));
-        Assert.Contains("end=on fade=gone,1.00,1.00", Play(PaintingClosed, door[0], door[1], door[2], door[3], "wait 2.9"));
-        Assert.StartsWith("scene=3", Play(PaintingClosed, door[0], door[1], door[2], door[3], "wait 3.1"));
+        Assert.Contains("end=off fade=gone,1.00,", Play(PaintingClosed.Concat(door), "wait 1.05"));
+        Assert.Contains("end=on fade=gone,1.00,1.00", Play(PaintingClosed.Concat(door), "wait 2.9"));
+        Assert.StartsWith("scene=3", Play(PaintingClosed.Concat(door), "wait 3.1"));
     }
 
     [Fact]

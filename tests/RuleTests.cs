@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 using static Session;
 
@@ -26,8 +27,8 @@ public class RuleTests
     public void LightsOnResetsTheDarknessCountdown()
     {
         string[] again = { "mouse 30 0", "wait 10", "key E", "key E" };
-        Assert.StartsWith("scene=1 ", Play(StepOne, again[0], again[1], again[2], again[3], "wait 15.9"));
-        Assert.StartsWith("scene=2 ", Play(StepOne, again[0], again[1], again[2], again[3], "wait 16.1"));
+        Assert.StartsWith("scene=1 ", Play(StepOne.Concat(again), "wait 15.9"));
+        Assert.StartsWith("scene=2 ", Play(StepOne.Concat(again), "wait 16.1"));
     }
 
     [Fact]
