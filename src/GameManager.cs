@@ -372,12 +372,13 @@ public class GameManager : MonoBehaviour
 
     #region FLICKER_LIGHTS
     /// <summary>
-    /// Two bursts: the first flickers for 0.5 s until the static flag stops it, then lights stay on
-    /// until the 1 s wait ends; the second starts with the flag cleared, runs one off/on cycle and
-    /// exits because the flag is set right after.
+    /// Two bursts, each started with the static flag cleared: the first flickers for 0.5 s until the
+    /// flag stops it, then lights stay on until the 1 s wait ends; the second runs one off/on cycle
+    /// and exits because the flag is set right after.
     /// </summary>
     private IEnumerator FlickerLights(bool turnOffLightsAfterFlickering)
     {
+        FlickerControl.isFlickering = false;
         StartCoroutine(FlickerControl.FlickeringLight(lights));
         yield return new WaitForSeconds(.5f);
         FlickerControl.isFlickering = true;

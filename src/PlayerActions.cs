@@ -12,6 +12,8 @@ public class PlayerActions : MonoBehaviour
 
     private bool alreadyTriedOpenDoor;
 
+    private bool showingTorchInstructions;
+
     void Start()
     {
         uiManager = FindObjectOfType<UIManager>();
@@ -29,10 +31,14 @@ public class PlayerActions : MonoBehaviour
             }
             else
             {
-                // The label is hidden only when the ray hits a non-interactable; hitting nothing
-                // leaves it showing.
+                // Hitting a non-interactable hides the label; hitting nothing hides it too, except
+                // while the torch instructions show.
                 uiManager.HideInteractLabel();
             }
+        }
+        else if (!showingTorchInstructions)
+        {
+            uiManager.HideInteractLabel();
         }
         // Runs every frame, whether or not the ray hit anything.
         HandleTorchLight();
@@ -109,10 +115,12 @@ public class PlayerActions : MonoBehaviour
 
     private System.Collections.IEnumerator SeeTorchInstructions()
     {
+        showingTorchInstructions = true;
         uiManager.ShowInteractLabel("Press C to use the torch");
         // After 2 seconds the hide clears whatever label is showing then, even if another object
         // set it.
         yield return new UnityEngine.WaitForSeconds(2f);
+        showingTorchInstructions = false;
         uiManager.HideInteractLabel();
     }
 
@@ -120,9 +128,9 @@ public class PlayerActions : MonoBehaviour
     {
         if (IsADoor(obj))
         {
-            // Once an opening attempt without the key fails, the prompt stays on "You need the
-            // key" for the rest of the session.
-            if (alreadyTriedOpenDoor)
+            // Once an opening attempt without the key fails, the prompt says "You need the key"
+            // until the key is taken.
+            if (alreadyTriedOpenDoor && !gameManager.HasExitKey)
             {
                 uiManager.ShowInteractLabel("You need the key");
             }

@@ -82,7 +82,11 @@ public class PlayerMovement : MonoBehaviour
      */
     private void MovePlayer(Vector3 flatMovement)
     {
-        // velocity.y is never reset, so falling speed keeps building, including while grounded.
+        // Falling speed builds only while in the air; on the ground it starts again from zero.
+        if (characterController.isGrounded && velocity.y < 0)
+        {
+            velocity.y = 0f;
+        }
         velocity.y += gravity * Time.deltaTime;
 
         // Horizontal and gravity moves are made as two separate Move calls, each resolving its own

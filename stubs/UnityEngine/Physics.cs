@@ -66,10 +66,13 @@ namespace UnityEngine
 
     public class CharacterController : Component
     {
-        // Moves by motion, never below the floor at y = 0.
+        public bool isGrounded;
+
+        // Moves by motion, never below the floor at y = 0; grounded when the move meets the floor.
         public void Move(Vector3 motion)
         {
             Vector3 moved = transform.position + motion;
+            isGrounded = moved.y < 0;
             moved.y = Math.Max(moved.y, 0);
             transform.position = moved;
         }
