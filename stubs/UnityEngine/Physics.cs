@@ -66,7 +66,7 @@ namespace UnityEngine
 
     public class CharacterController : Component
     {
-        public bool isGrounded;
+        public bool isGrounded { get; private set; }
 
         // Moves by motion, never below the floor at y = 0; grounded when the move meets the floor.
         public void Move(Vector3 motion)
