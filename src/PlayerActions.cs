@@ -142,18 +142,18 @@ public class PlayerActions : MonoBehaviour
             if (Input.GetButtonDown(InputConstants.Interact))
             {
                 // Without the exit key the press only records the attempt; with it the door opens
-                // through NoExitKey.
+                // through OpenDoor.
                 if (!gameManager.HasExitKey)
                 {
                     alreadyTriedOpenDoor = true;
                     return;
                 }
-                NoExitKey();
+                OpenDoor();
             }
         }
     }
 
-    private void NoExitKey()
+    private void OpenDoor()
     {
         uiManager.HideInteractLabel();
         gameManager.AfterOpenedDoor();
