@@ -5,14 +5,14 @@ using UnityEngine.UI;
 
 public class FlickerControl
 {
-    public static bool isFlickering;
+    public static bool stopFlickering;
     public static float timeDelay;
 
     public static IEnumerator FlickeringLight(GameObject obj)
     {
         // Exits only at this check, after a full off/on cycle, so lights end enabled; the flag is
         // static and stops every running loop.
-        while (!isFlickering)
+        while (!stopFlickering)
         {
             obj.GetComponentsInChildren<Light>().ToList().ForEach(i => i.enabled = false);
             timeDelay = Random.Range(.01f, .1f);

@@ -378,15 +378,15 @@ public class GameManager : MonoBehaviour
     /// </summary>
     private IEnumerator FlickerLights(bool turnOffLightsAfterFlickering)
     {
-        FlickerControl.isFlickering = false;
+        FlickerControl.stopFlickering = false;
         StartCoroutine(FlickerControl.FlickeringLight(lights));
         yield return new WaitForSeconds(.5f);
-        FlickerControl.isFlickering = true;
+        FlickerControl.stopFlickering = true;
         yield return new WaitForSeconds(1);
-        FlickerControl.isFlickering = false;
+        FlickerControl.stopFlickering = false;
 
         StartCoroutine(FlickerControl.FlickeringLight(lights));
-        FlickerControl.isFlickering = true;
+        FlickerControl.stopFlickering = true;
         yield return new WaitForSeconds(.5f);
         // Only the torch path turns lights off here, 2 s after the call.
         if(turnOffLightsAfterFlickering)
