@@ -326,7 +326,7 @@ public class GameManager : MonoBehaviour
     {
         areLightsOff = true;
 
-        PlaySwitchOn();
+        PlaySwitchClick();
         StartCoroutine(LightsOffPlaying());
     }
 
@@ -339,7 +339,7 @@ public class GameManager : MonoBehaviour
         countdownTimerLightsOff = initialCountdownTimerLightsOff;
         audioSource?.Stop();
 
-        PlaySwitchOn();
+        PlaySwitchClick();
     }
 
     private IEnumerator LightsOffPlaying()
@@ -363,7 +363,7 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    private void PlaySwitchOn()
+    private void PlaySwitchClick()
     {
         audioSource.clip = switchClickClip;
         audioSource.Play();
