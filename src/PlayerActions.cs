@@ -119,7 +119,7 @@ public class PlayerActions : MonoBehaviour
         uiManager.ShowInteractLabel("Press C to use the torch");
         // After 2 seconds the hide clears whatever label is showing then, even if another object
         // set it.
-        yield return new UnityEngine.WaitForSeconds(2f);
+        yield return new WaitForSeconds(2f);
         showingTorchInstructions = false;
         uiManager.HideInteractLabel();
     }
